@@ -6,6 +6,7 @@ using System.Drawing.Imaging;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using PaintDotNet.Effects;
 using PaintDotNet.IndirectUI;
 using PaintDotNet.PropertySystem;
@@ -16,6 +17,7 @@ namespace PaintDotNet
 	{
 		public static int Main(string[] args)
 		{
+			Console.OutputEncoding = new UTF8Encoding(false);
 			if (args.Length < 3)
 			{
 				Console.Error.WriteLine("usage: PaintDotNet.exe PLUGIN.dll IN.png OUT.png [Name=value ...]");
