@@ -87,7 +87,8 @@ namespace PaintDotNet
 			{
 				foreach (KeyValuePair<string, string> setting in settings.Where(s => s.Key != "primary" && s.Key != "secondary" && s.Key != "selection"))
 				{
-					token.GetProperty(setting.Key).Value = Parse(token.GetProperty(setting.Key), ui.FindControlForPropertyName(setting.Key), setting.Value);
+					Property property = token.GetProperty(setting.Key);
+					property.Value = Parse(property, ui.FindControlForPropertyName(setting.Key), setting.Value);
 				}
 			}
 			catch (Exception e) when (e is ArgumentException || e is FormatException)
