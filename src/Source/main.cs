@@ -28,7 +28,7 @@ namespace SpeechBubbleEffect
 		{
 			get
 			{
-				return ((AssemblyCopyrightAttribute)base.GetType().Assembly.GetCustomAttributes(typeof(AssemblyCopyrightAttribute), false)[0]).Copyright;
+				return ((AssemblyCopyrightAttribute)GetType().Assembly.GetCustomAttributes(typeof(AssemblyCopyrightAttribute), false)[0]).Copyright;
 			}
 		}
 
@@ -36,7 +36,7 @@ namespace SpeechBubbleEffect
 		{
 			get
 			{
-				return ((AssemblyProductAttribute)base.GetType().Assembly.GetCustomAttributes(typeof(AssemblyProductAttribute), false)[0]).Product;
+				return ((AssemblyProductAttribute)GetType().Assembly.GetCustomAttributes(typeof(AssemblyProductAttribute), false)[0]).Product;
 			}
 		}
 
@@ -44,7 +44,7 @@ namespace SpeechBubbleEffect
 		{
 			get
 			{
-				return base.GetType().Assembly.GetName().Version;
+				return GetType().Assembly.GetName().Version;
 			}
 		}
 
@@ -54,10 +54,6 @@ namespace SpeechBubbleEffect
 			{
 				return new Uri("http://plugins.example/");
 			}
-		}
-
-		public PluginSupportInfo()
-		{
 		}
 	}
 	
@@ -128,7 +124,7 @@ namespace SpeechBubbleEffect
 		Int32 Amount4 = 10;
 		Int32 Amount5 = 2;
 		string Amount7 = "";
-		System.Drawing.FontFamily Amount8 = new FontFamily("Arial");
+		FontFamily Amount8 = new FontFamily("Arial");
 		Int32 Amount9 = 12;
 		Int32 Amount10 = 200;
 		
@@ -151,7 +147,7 @@ namespace SpeechBubbleEffect
 			list.Add(new Int32Property(PropertyNames.Amount5, 2, 0, 5));
 			list.Add(StaticListChoiceProperty.CreateForEnum(PropertyNames.Amount6, Amount6Options.Amount6Option1, false));
 			list.Add(new StringProperty(PropertyNames.Amount7, "",32767));
-			System.Drawing.FontFamily[] families = new System.Drawing.Text.InstalledFontCollection().Families;
+			FontFamily[] families = new InstalledFontCollection().Families;
 			list.Add(new StaticListChoiceProperty(PropertyNames.Amount8, families, 0, false));
 			list.Add(new Int32Property(PropertyNames.Amount9, 12, 6, 48));
 			list.Add(new Int32Property(PropertyNames.Amount10, 200, 48, 500));
@@ -179,7 +175,7 @@ namespace SpeechBubbleEffect
 			controlInfo.SetPropertyControlValue(PropertyNames.Amount2, ControlInfoPropertyNames.SliderSmallChangeY, 0.05);
 			controlInfo.SetPropertyControlValue(PropertyNames.Amount2, ControlInfoPropertyNames.SliderLargeChangeY, 0.25);
 			controlInfo.SetPropertyControlValue(PropertyNames.Amount2, ControlInfoPropertyNames.UpDownIncrementY, 0.01);
-			Surface surface = base.EnvironmentParameters.SourceSurface;
+			Surface surface = EnvironmentParameters.SourceSurface;
 			Bitmap bitmap = surface.CreateAliasedBitmap();
 			ImageResource value = ImageResource.FromImage(bitmap);
 			controlInfo.SetPropertyControlValue(PropertyNames.Amount2, ControlInfoPropertyNames.StaticImageUnderlay, value);
@@ -195,11 +191,11 @@ namespace SpeechBubbleEffect
 			controlInfo.SetPropertyControlValue(PropertyNames.Amount7, ControlInfoPropertyNames.Multiline, true);
 			controlInfo.SetPropertyControlValue(PropertyNames.Amount8, ControlInfoPropertyNames.DisplayName, "Шрифт");
 			PropertyControlInfo propertyControl3 = controlInfo.FindControlForPropertyName(PropertyNames.Amount8);
-			System.Drawing.FontFamily[] families = new System.Drawing.Text.InstalledFontCollection().Families;
-			System.Drawing.FontFamily[] array = families;
+			FontFamily[] families = new InstalledFontCollection().Families;
+			FontFamily[] array = families;
 			for (int i = 0; i < array.Length; i++)
 			{
-				System.Drawing.FontFamily fontFamily = array[i];
+				FontFamily fontFamily = array[i];
 				propertyControl3.SetValueDisplayName(fontFamily, fontFamily.Name);
 			}
 			controlInfo.SetPropertyControlValue(PropertyNames.Amount9, ControlInfoPropertyNames.DisplayName, "Размер");
@@ -228,7 +224,7 @@ namespace SpeechBubbleEffect
 			Amount5 = ((Int32Property)newToken.GetProperty(PropertyNames.Amount5)).Value;
 			Amount6 = (byte)(int)((StaticListChoiceProperty)newToken.GetProperty(PropertyNames.Amount6)).Value;
 			Amount7 = ((StringProperty)newToken.GetProperty(PropertyNames.Amount7)).Value;
-			System.Drawing.FontFamily fontFamily = (System.Drawing.FontFamily)((StaticListChoiceProperty)newToken.GetProperty(PropertyNames.Amount8)).Value;
+			FontFamily fontFamily = (FontFamily)((StaticListChoiceProperty)newToken.GetProperty(PropertyNames.Amount8)).Value;
 			Amount8 = new FontFamily(fontFamily.Name);
 			Amount9 = ((Int32Property)newToken.GetProperty(PropertyNames.Amount9)).Value;
 			Amount10 = ((Int32Property)newToken.GetProperty(PropertyNames.Amount10)).Value;
@@ -240,7 +236,7 @@ namespace SpeechBubbleEffect
 
 		protected override void OnCustomizeConfigUIWindowProperties(PropertyCollection props)
 		{
-			props[ControlInfoPropertyNames.WindowTitle].Value = (object)"Speech bubble v2.1 (Текстовые выноски)";
+			props[ControlInfoPropertyNames.WindowTitle].Value = "Speech bubble v2.1 (Текстовые выноски)";
 			base.OnCustomizeConfigUIWindowProperties(props);
 		}
 		
@@ -259,9 +255,9 @@ namespace SpeechBubbleEffect
 		void Render(Surface dst, Surface src, Rectangle rect)
 		{
 			
-			Rectangle rect0 = (base.EnvironmentParameters.GetSelection(src.Bounds)).GetBoundsInt();
-			ColorBgra primaryColor = base.EnvironmentParameters.PrimaryColor;
-			ColorBgra secondaryColor = base.EnvironmentParameters.SecondaryColor;
+			Rectangle rect0 = EnvironmentParameters.GetSelection(src.Bounds).GetBoundsInt();
+			ColorBgra primaryColor = EnvironmentParameters.PrimaryColor;
+			ColorBgra secondaryColor = EnvironmentParameters.SecondaryColor;
 
 					
 			Int32 rw = Amount5;
@@ -276,7 +272,7 @@ namespace SpeechBubbleEffect
 		    String erMessage1 = " . \n It does not support FontStyle-Regular.\n Changes Font-Arial";
 				
 			if(!Amount8.IsStyleAvailable(FontStyle.Regular)){
-              System.Windows.Forms.MessageBox.Show(erMessage0 + Amount8.Name + erMessage1, "Font Error"); 
+              MessageBox.Show(erMessage0 + Amount8.Name + erMessage1, "Font Error"); 
 				Amount8 = new FontFamily("Arial");
 			}
 
@@ -295,8 +291,8 @@ namespace SpeechBubbleEffect
 			Double a = (Amount2.First + 1.0) / 2.0;
 			Double b = (Amount2.Second + 1.0) / 2.0;
 
-			Int32 p1 = (Int32)Math.Round(a * (Double)w);
-			Int32 p2 = (Int32)Math.Round(b * (Double)h);
+			Int32 p1 = (Int32)Math.Round(a * w);
+			Int32 p2 = (Int32)Math.Round(b * h);
 
 			
 			Graphics canvas = new RenderArgs(dst).Graphics;
@@ -417,8 +413,8 @@ namespace SpeechBubbleEffect
 
 			Int32 code = -1;
 				
-			canvas.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;	
-			Font drawFont = new Font(Amount8, (Single)Amount9);
+			canvas.TextRenderingHint = TextRenderingHint.AntiAlias;	
+			Font drawFont = new Font(Amount8, Amount9);
 			StringReader sr = new StringReader(Amount7);
 			StringFormat sf = new StringFormat();
 			sf.FormatFlags = StringFormatFlags.DirectionVertical; //縦書きにする
