@@ -175,10 +175,7 @@ namespace SpeechBubbleEffect
 			controlInfo.SetPropertyControlValue(PropertyNames.Amount2, ControlInfoPropertyNames.SliderSmallChangeY, 0.05);
 			controlInfo.SetPropertyControlValue(PropertyNames.Amount2, ControlInfoPropertyNames.SliderLargeChangeY, 0.25);
 			controlInfo.SetPropertyControlValue(PropertyNames.Amount2, ControlInfoPropertyNames.UpDownIncrementY, 0.01);
-			Surface surface = EnvironmentParameters.SourceSurface;
-			Bitmap bitmap = surface.CreateAliasedBitmap();
-			ImageResource value = ImageResource.FromImage(bitmap);
-			controlInfo.SetPropertyControlValue(PropertyNames.Amount2, ControlInfoPropertyNames.StaticImageUnderlay, value);
+			controlInfo.SetPropertyControlValue(PropertyNames.Amount2, ControlInfoPropertyNames.StaticImageUnderlay, ImageResource.FromImage(EnvironmentParameters.SourceSurface.CreateAliasedBitmap()));
 			controlInfo.SetPropertyControlValue(PropertyNames.Amount3, ControlInfoPropertyNames.DisplayName, "Размер по ширине");
 			controlInfo.SetPropertyControlValue(PropertyNames.Amount4, ControlInfoPropertyNames.DisplayName, "Размер по высоте");
 			controlInfo.SetPropertyControlValue(PropertyNames.Amount5, ControlInfoPropertyNames.DisplayName, "Толщина контура");
@@ -192,10 +189,8 @@ namespace SpeechBubbleEffect
 			controlInfo.SetPropertyControlValue(PropertyNames.Amount8, ControlInfoPropertyNames.DisplayName, "Шрифт");
 			PropertyControlInfo propertyControl3 = controlInfo.FindControlForPropertyName(PropertyNames.Amount8);
 			FontFamily[] families = new InstalledFontCollection().Families;
-			FontFamily[] array = families;
-			for (int i = 0; i < array.Length; i++)
+			foreach (FontFamily fontFamily in families)
 			{
-				FontFamily fontFamily = array[i];
 				propertyControl3.SetValueDisplayName(fontFamily, fontFamily.Name);
 			}
 			controlInfo.SetPropertyControlValue(PropertyNames.Amount9, ControlInfoPropertyNames.DisplayName, "Размер");
