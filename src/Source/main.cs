@@ -250,18 +250,18 @@ namespace SpeechBubbleEffect
 		void Render(Surface dst, Surface src, Rectangle rect)
 		{
 			
-			Rectangle rect0 = EnvironmentParameters.GetSelection(src.Bounds).GetBoundsInt();
+			Rectangle selection = EnvironmentParameters.GetSelection(src.Bounds).GetBoundsInt();
 			ColorBgra primaryColor = EnvironmentParameters.PrimaryColor;
 			ColorBgra secondaryColor = EnvironmentParameters.SecondaryColor;
 
 					
 			Int32 rw = Amount5;
 
-			SolidBrush penBursh0 = new SolidBrush(Color.FromArgb(primaryColor.A, primaryColor.R, primaryColor.G, primaryColor.B));	
-			SolidBrush penBursh1 = new SolidBrush(Color.FromArgb(secondaryColor.A, secondaryColor.R, secondaryColor.G, secondaryColor.B));	
-			SolidBrush penBursh = penBursh0; 
+			SolidBrush primaryBrush = new SolidBrush(Color.FromArgb(primaryColor.A, primaryColor.R, primaryColor.G, primaryColor.B));	
+			SolidBrush secondaryBrush = new SolidBrush(Color.FromArgb(secondaryColor.A, secondaryColor.R, secondaryColor.G, secondaryColor.B));	
+			SolidBrush outlineBrush = primaryBrush; 
 			
-			Pen pen0 = new Pen(penBursh0, rw);
+			Pen pen0 = new Pen(primaryBrush, rw);
 			
 			String erMessage0 = " You can not use Font-";
 		    String erMessage1 = " . \n It does not support FontStyle-Regular.\n Changes Font-Arial";
@@ -280,8 +280,8 @@ namespace SpeechBubbleEffect
 	            }
 			}
 			
-			Int32 w = rect0.Right - rect0.Left;
-			Int32 h = rect0.Bottom - rect0.Top;
+			Int32 w = selection.Right - selection.Left;
+			Int32 h = selection.Bottom - selection.Top;
 			
 			Double a = (Amount2.First + 1.0) / 2.0;
 			Double b = (Amount2.Second + 1.0) / 2.0;
@@ -320,93 +320,93 @@ namespace SpeechBubbleEffect
 			
 			Int32 rz1 = Amount3 * 4;
 			Int32 rz2 = Amount4 * 4;
-			if(Amount5 == 0){penBursh = penBursh1;}
+			if(Amount5 == 0){outlineBrush = secondaryBrush;}
 			
 			#region Amount1-0＝四角
 			if (Amount1 == 0)
 			{
-				canvas.FillRectangle(penBursh,rx0,ry1,rx7,ry3);
-				canvas.FillRectangle(penBursh,rx1,ry0,rx5,ry5);
-				canvas.FillEllipse(penBursh,rx0,ry0,rz1,rz2);
-				canvas.FillEllipse(penBursh,rx5,ry0,rz1,rz2);
-				canvas.FillEllipse(penBursh,rx5,ry3,rz1,rz2);
-				canvas.FillEllipse(penBursh,rx0,ry3,rz1,rz2);
+				canvas.FillRectangle(outlineBrush,rx0,ry1,rx7,ry3);
+				canvas.FillRectangle(outlineBrush,rx1,ry0,rx5,ry5);
+				canvas.FillEllipse(outlineBrush,rx0,ry0,rz1,rz2);
+				canvas.FillEllipse(outlineBrush,rx5,ry0,rz1,rz2);
+				canvas.FillEllipse(outlineBrush,rx5,ry3,rz1,rz2);
+				canvas.FillEllipse(outlineBrush,rx0,ry3,rz1,rz2);
 				
 				// 三角
 				if(Amount13 != 6){
 					Point[] point1 = {new Point(rx3,ry3),new Point(rrx,ry6),new Point(rx4,ry3)};
-				    canvas.FillPolygon(penBursh1,point1,FillMode.Winding);
+				    canvas.FillPolygon(secondaryBrush,point1,FillMode.Winding);
 					if(Amount5 != 0){
 						canvas.DrawLines(pen0, point1);
 					}
 				}
 				
-				canvas.FillRectangle(penBursh1,rx0 + rw,ry1 + rw - 2,rx7 - rw * 2, ry3 - rw * 2 + 4);
-				canvas.FillRectangle(penBursh1,rx1 + rw - 2,ry0 + rw,rx5 - rw * 2 + 4, ry5 - rw * 2);
-				canvas.FillEllipse(penBursh1,rx0 + rw,ry0 + rw,rz1 - rw * 2, rz2 - rw * 2);
-				canvas.FillEllipse(penBursh1,rx5 + rw,ry0 + rw,rz1 - rw * 2, rz2 - rw * 2);
-				canvas.FillEllipse(penBursh1,rx5 + rw,ry3 + rw,rz1 - rw * 2, rz2 - rw * 2);
-				canvas.FillEllipse(penBursh1,rx0 + rw,ry3 + rw,rz1 - rw * 2, rz2 - rw * 2);
+				canvas.FillRectangle(secondaryBrush,rx0 + rw,ry1 + rw - 2,rx7 - rw * 2, ry3 - rw * 2 + 4);
+				canvas.FillRectangle(secondaryBrush,rx1 + rw - 2,ry0 + rw,rx5 - rw * 2 + 4, ry5 - rw * 2);
+				canvas.FillEllipse(secondaryBrush,rx0 + rw,ry0 + rw,rz1 - rw * 2, rz2 - rw * 2);
+				canvas.FillEllipse(secondaryBrush,rx5 + rw,ry0 + rw,rz1 - rw * 2, rz2 - rw * 2);
+				canvas.FillEllipse(secondaryBrush,rx5 + rw,ry3 + rw,rz1 - rw * 2, rz2 - rw * 2);
+				canvas.FillEllipse(secondaryBrush,rx0 + rw,ry3 + rw,rz1 - rw * 2, rz2 - rw * 2);
 			}
 			#endregion
 			
 			#region Amount1-1＝丸
 			if (Amount1 == 1)
 			{   
-				canvas.FillEllipse(penBursh0,rx0,ry0,rx7,ry5);
+				canvas.FillEllipse(primaryBrush,rx0,ry0,rx7,ry5);
 				
 				// 三角
 				if(Amount13 != 6){
 					Point[] point1 = {new Point(rx3,ry3),new Point(rrx,ry6),new Point(rx4,ry3)};
-				    canvas.FillPolygon(penBursh1,point1,FillMode.Winding);
+				    canvas.FillPolygon(secondaryBrush,point1,FillMode.Winding);
 					if(Amount5 != 0){
 						canvas.DrawLines(pen0, point1);
 					}
 				}
 
-				canvas.FillEllipse(penBursh1,rx0 + rw,ry0 + rw,rx7 - rw * 2, ry5 - rw * 2);
+				canvas.FillEllipse(secondaryBrush,rx0 + rw,ry0 + rw,rx7 - rw * 2, ry5 - rw * 2);
 			}
 			#endregion
 
 			#region Amount1-2＝吹き出し
 			if (Amount1 == 2 && Amount13 <= 2)
 			{   
-				canvas.FillEllipse(penBursh,rx0,ry0,rx7,ry4);
-				canvas.FillEllipse(penBursh,rx0,ry2,rx6,ry3);
+				canvas.FillEllipse(outlineBrush,rx0,ry0,rx7,ry4);
+				canvas.FillEllipse(outlineBrush,rx0,ry2,rx6,ry3);
 				
 				// 三角
 				if(Amount13 != 6){
 					Point[] point1 = {new Point(rx3,ry3),new Point(rrx,ry6),new Point(rx4,ry3)};
-				    canvas.FillPolygon(penBursh1,point1,FillMode.Winding);
+				    canvas.FillPolygon(secondaryBrush,point1,FillMode.Winding);
 					if(Amount5 != 0){
 						canvas.DrawLines(pen0, point1);
 					}
 				}
 
-				canvas.FillEllipse(penBursh1,rx0 + rw,ry0 + rw,rx7 - rw * 2, ry4 - rw * 2);
-				canvas.FillEllipse(penBursh1,rx0 + rw,ry2 + rw,rx6 - rw * 2, ry3 - rw * 2);
+				canvas.FillEllipse(secondaryBrush,rx0 + rw,ry0 + rw,rx7 - rw * 2, ry4 - rw * 2);
+				canvas.FillEllipse(secondaryBrush,rx0 + rw,ry2 + rw,rx6 - rw * 2, ry3 - rw * 2);
 			}
 			
 			if (Amount1 == 2 && Amount13 > 2)
 			{   
-				canvas.FillEllipse(penBursh,rx0,ry0,rx7,ry4);
-				canvas.FillEllipse(penBursh,rx1,ry2,rx6,ry3);
+				canvas.FillEllipse(outlineBrush,rx0,ry0,rx7,ry4);
+				canvas.FillEllipse(outlineBrush,rx1,ry2,rx6,ry3);
 				
 				// 三角
 				if(Amount13 != 6){
 					Point[] point1 = {new Point(rx3,ry3),new Point(rrx,ry6),new Point(rx4,ry3)};
-				    canvas.FillPolygon(penBursh1,point1,FillMode.Winding);
+				    canvas.FillPolygon(secondaryBrush,point1,FillMode.Winding);
 					if(Amount5 != 0){
 						canvas.DrawLines(pen0, point1);
 					}
 				}
 
-				canvas.FillEllipse(penBursh1,rx0 + rw,ry0 + rw,rx7 - rw * 2, ry4 - rw * 2);
-				canvas.FillEllipse(penBursh1,rx1 + rw,ry2 + rw,rx6 - rw * 2, ry3 - rw * 2);
+				canvas.FillEllipse(secondaryBrush,rx0 + rw,ry0 + rw,rx7 - rw * 2, ry4 - rw * 2);
+				canvas.FillEllipse(secondaryBrush,rx1 + rw,ry2 + rw,rx6 - rw * 2, ry3 - rw * 2);
 			}
 			#endregion
 
-			Int32 code = -1;
+			Int32 lineIndex = -1;
 				
 			canvas.TextRenderingHint = TextRenderingHint.AntiAlias;	
 			Font drawFont = new Font(Amount8, Amount9);
@@ -420,13 +420,13 @@ namespace SpeechBubbleEffect
 			{
 				if(Amount6 == 1)
 				{
-					code ++;
-					canvas.DrawString(sr.ReadLine(), drawFont, penBursh0, rx7 - code * gyoukan - Amount9 + Amount11 - 20, 10 + Amount12, sf);
+					lineIndex ++;
+					canvas.DrawString(sr.ReadLine(), drawFont, primaryBrush, rx7 - lineIndex * gyoukan - Amount9 + Amount11 - 20, 10 + Amount12, sf);
 				}
 				else if(Amount6 == 0)
 				{
-					code ++;
-					canvas.DrawString(sr.ReadLine(), drawFont, penBursh0, 10 + Amount11, 10 + Amount12 + code * gyoukan);
+					lineIndex ++;
+					canvas.DrawString(sr.ReadLine(), drawFont, primaryBrush, 10 + Amount11, 10 + Amount12 + lineIndex * gyoukan);
 				}
 			}
 			sr.Close();
